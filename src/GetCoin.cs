@@ -1,0 +1,31 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class GetCoin : MonoBehaviour
+{
+    /// <summary>
+    /// Only the first player entry counts, so the sound and fade run once.
+    /// </summary>
+    bool isIn = true;
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (isIn && collision.gameObject.CompareTag("SinglePlayer"))
+        {
+            FindObjectOfType<AudioManager>().Play("getcoin");
+            transform.DOMoveY(transform.position.y + 0.2f, 0.8f);
+            GetComponent<SpriteRenderer>().DOFade(0, 0.8f);
+            isIn = false;
+        }
+    }
+
+    /// <summary>
+    /// Nothing here calls this; it has to be called from elsewhere once the fade ends.
+    /// </summary>
+    public void DestroyCoin()
+    {
+        Destroy(this.gameObject);
+    }
+
+    
+}

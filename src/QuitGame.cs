@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class QuitGame : MonoBehaviour
+{
+    /// <summary>
+    /// Does nothing inside the editor.
+    /// </summary>
+    public void QuitApplication()
+    {
+        Application.Quit();
+    }
+}

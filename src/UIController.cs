@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Audio;
+public class UIController : MonoBehaviour
+{
+    private AudioSource AS_BGM;
+    float f_BGMVolume;
+    public Slider Slider_BGMVolume;
+
+
+    private void Awake()
+    {
+        // The controller persists across scene loads, but the BGM source is looked up only once in
+        // Start.
+        DontDestroyOnLoad(gameObject);   
+    }
+
+    private void Start()
+    {
+        AS_BGM = GameObject.FindGameObjectWithTag("BGM").GetComponent<AudioSource>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // The slider value is copied to the volume every frame, so the slider is the only volume
+        // control.
+        AS_BGM.volume = Slider_BGMVolume.value;
+        
+    }
+}
