@@ -151,7 +151,7 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
     {
         if (!isInteractivity)
             return;
-        AndroidMovement();
+        WindowsMovement();
     }
     private void OnMouseEnter()
     {

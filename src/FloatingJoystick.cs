@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FloatingJoystick : MonoBehaviour
+{
+    public static float basicForce;
+}
