@@ -26,6 +26,14 @@ public abstract class Host
     protected static T Add<T>(string name = "Thing", string tag = "Untagged", float x = 0, float y = 0) where T : Component =>
         Go(name, tag, x, y, typeof(T), typeof(BoxCollider2D)).GetComponent<T>();
 
+    // A plain bottle without gravity.
+    protected static Rigidbody2D Bottle(float x = 0, float y = 0)
+    {
+        var body = Add<Rigidbody2D>("Bottle", "SinglePlayer", x, y);
+        body.gravityScale = 0;
+        return body;
+    }
+
     // Builds the scenes in this order, loads the first and lets it start.
     protected static void Scenes(params (string name, Action build)[] scenes)
     {

@@ -105,8 +105,9 @@ namespace UnityEngine
 
         public static GameObject Find(string name) =>
             Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy && !o.destroyed);
-        public static GameObject FindGameObjectWithTag(string tag) =>
-            Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy && !o.destroyed);
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy && !o.destroyed).ToArray();
     }
 
     public class Component : Object
