@@ -49,6 +49,7 @@ public class PhotonRoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
             }
         }
         PV = GetComponent<PhotonView>();
+        DontDestroyOnLoad(gameObject);
     }
     // Start is called before the first frame update
     void Start()
@@ -104,6 +105,11 @@ public class PhotonRoom : MonoBehaviourPunCallbacks, IInRoomCallbacks
         // RpcTarget.All makes every client, this one included, refresh the count. The maximum of 4
         // is fixed in the text.
         PV.RPC("RPC_UpdatePlayerCountWhenSomeoneJoinOrLeave", RpcTarget.All);
+        StartGame();
+    }
+    public override void OnJoinRandomFailed(short returnCode, string message)
+    {
+        PhotonNetwork.CreateRoom(null);
     }
     public override void OnPlayerLeftRoom(Player otherPlayer)
     {

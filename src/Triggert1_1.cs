@@ -18,7 +18,8 @@ public class Triggert1_1 : MonoBehaviour
 
     void Start()
     {
-        
+        player = GameObject.FindGameObjectWithTag("SinglePlayer");
+        StartCoroutine(DisplaySentences());
     }
 
     /// <summary>

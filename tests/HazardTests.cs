@@ -33,11 +33,10 @@ public class HazardTests : Host
         Assert.True(animator.GetBool("Static"));
         Engine.Run(0.5f);
         Near(1, cat.transform.position.x, 0.03f);
-
         for (int i = 1; i <= 4; i++)
         {
             Assert.False(animator.GetBool("Overweight"));
-            Enter(cat, Go("Fish", "Fish", 0, 0, typeof(BoxCollider2D)));
+            Enter(cat, Solid("Fish"));
         }
         Assert.True(animator.GetBool("Overweight"));
         Assert.Equal(4, looks.eatFishCount);
@@ -58,7 +57,7 @@ public class HazardTests : Host
         var force = Add<ChangeForce>();
         force.heartAnimation = Go("Heart", "Untagged", 0, 0, typeof(Animator));
         force.heartAnimation.GetComponent<Animator>().enabled = false;
-        Enter(force, Go("Rock", "Untagged", 0, 0, typeof(BoxCollider2D)));
+        Enter(force, Solid("Untagged"));
         Assert.Equal(350, FloatingJoystick.basicForce);
         Assert.True(force.heartAnimation.GetComponent<Animator>().enabled);
         Enter(Add<ChangeGravity>(), player.gameObject);
@@ -89,7 +88,7 @@ public class HazardTests : Host
     public void DestroyerAndStopper()
     {
         var destroyer = Add<Destroyer>();
-        var (rock, cap, glass, ball) = (Go("Rock", "Untagged", 0, 0, typeof(BoxCollider2D)), Go("Cap", "Cap"), Go("Glass", "Glass", 0, 0, typeof(BoxCollider2D)), Go("Ball", "Untagged", 0, 0, typeof(BoxCollider2D)));
+        var (rock, cap, glass, ball) = (Solid("Untagged"), Go("Cap", "Cap"), Solid("Glass"), Solid("Untagged"));
         Hit(destroyer, rock);
         Hit(destroyer, cap);
         Enter(destroyer, glass);
@@ -145,7 +144,7 @@ public class WaterTests : Host
         var player = StartLevel();
         var body = player.GetComponent<Rigidbody2D>();
         var water = Add<BottleSink>();
-        var indicator = Go("Indicator", "WaterIndicator", 0, 0, typeof(BoxCollider2D));
+        var indicator = Solid("WaterIndicator");
         Engine.Run(0.02f);
         for (int i = 0; i < 4; i++) Enter(water, indicator, "OnTriggerStay2D");
         Engine.Run(0.02f);
@@ -162,7 +161,7 @@ public class WaterTests : Host
         Assert.Equal(4, body.mass);
 
         var cap = Go("Cap", "Cap", 0, 0, typeof(Rigidbody2D)).AddComponent<CapChangeMass>();
-        Enter(cap, Go("Pool", "Water", 0, 0, typeof(BoxCollider2D)), "OnTriggerStay2D");
+        Enter(cap, Solid("Water"), "OnTriggerStay2D");
         Enter(cap, indicator, "OnTriggerStay2D");
         Assert.Equal(1.02f, cap.GetComponent<Rigidbody2D>().mass);
     }

@@ -23,6 +23,8 @@ public abstract class Host
         return go;
     }
 
+    protected static GameObject Solid(string tag, string name = "Thing") => Go(name, tag, 0, 0, typeof(BoxCollider2D));
+
     protected static T Add<T>(string name = "Thing", string tag = "Untagged", float x = 0, float y = 0) where T : Component =>
         Go(name, tag, x, y, typeof(T), typeof(BoxCollider2D)).GetComponent<T>();
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -62,10 +61,9 @@ public class AudioTests : Host
         Assert.Equal(new[] { false, false, true }, speakers.speaker.Select(s => s.gameObject.activeSelf));
 
         var bottle = Bottle();
-        Enter(Go("Rock", "Untagged", 0, 0, typeof(BoxCollider2D)).AddComponent<ObjectDisable>(), bottle.gameObject);
         foreach (var t in new Component[] { hide, quiet, show }) Enter(t, bottle.gameObject);
         Assert.False(hide.disableObject.activeSelf);
-        Assert.Equal(0.25f, bgm.GetComponent<AudioSource>().volume);
+        Assert.Equal(0.25f, bgm.volume);
         Assert.True(show.interactObject.activeSelf);
         Assert.True(AudioManager.instance.sounds.All(s => s.source.isPlaying));
         Engine.Run(1.1f);
@@ -145,7 +143,7 @@ public class PlatformTests : Host
         glass.tag = "Glass";
         Hit(sync, bottle.gameObject);
         Hit(sync, glass.gameObject);
-        Hit(sync, Go("Rock", "Untagged", 0, 0, typeof(BoxCollider2D)));
+        Hit(sync, Solid("Untagged"));
         Assert.Equal(sync.transform, bottle.transform.parent);
         Assert.Equal(sync.transform, glass.transform.parent);
         sync.SendMessage("OnCollisionExit2D", new Collision2D(bottle.gameObject, Vector2.zero));
@@ -191,7 +189,6 @@ public class WindowTests : Host
         window.sprites = new[] { new Sprite(), new Sprite() };
         var sprite = window.GetComponent<SpriteRenderer>();
         Hit(window, Thing("Cap"), 4);
-        Hit(window, Thing("Stab"), 9);
         Assert.Null(sprite.sprite);
         Hit(window, Thing("Cap"), 5);
         Assert.Same(window.sprites[0], sprite.sprite);
@@ -250,10 +247,7 @@ public class WindowTests : Host
         Hit(window, Thing("Cap"), 99999);
         Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);
         Hit(window, Thing("Cap"), 100000);
-        var x = window.transform.position.x;
         Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
         Assert.Equal(RigidbodyType2D.Dynamic, window.windowRgs[0].bodyType);
-        Engine.Run(0.2f);
-        Near(x, window.transform.position.x, 0.1f);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,7 +14,7 @@ public class SaveTests : Host
     {
         Scenes(("Level1-1", Level1), ("Level1-2", Level2));
         var player = UnityEngine.Object.FindObjectOfType<PlayerControlSingle>();
-        Enter(player, Go("1-2_3", "CheckPoint", 0, 0, typeof(BoxCollider2D)));
+        Enter(player, Solid("CheckPoint", "1-2_3"));
         Assert.Equal("1-2", PlayerPrefs.GetString("SavedLevel"));
         Assert.Equal(3, PlayerPrefs.GetInt("SavedLevelPos"));
 
@@ -43,15 +42,6 @@ public class SaveTests : Host
         UnityEngine.Object.FindObjectOfType<LoadManager>().ReturnToMenu();
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
-
-    [Fact]
-    public void UnknownSceneLoadsNothing()
-    {
-        Scenes(("Menu", Menu));
-        var stays = Go("Stays");
-        new GameObject().AddComponent<LoadYourScene>().LoadThisScene("Level9-9");
-        Assert.True(stays != null);
-    }
 }
 
 public class TerminalTests : Host
@@ -65,7 +55,7 @@ public class TerminalTests : Host
         Engine.AddScene("Next", () => { });
         PlayerPrefs.SetInt("SavedLevelPos", 2);
         var mask = GameObject.FindGameObjectWithTag("Mask").GetComponent<Image>();
-        Enter(terminal, Go("Cap", "Cap", 0, 0, typeof(BoxCollider2D)));
+        Enter(terminal, Solid("Cap"));
         Engine.Run(0.5f);
         Assert.Equal(0, mask.color.a);
 
@@ -82,10 +72,12 @@ public class TerminalTests : Host
 public class MenuTests : Host
 {
     [Fact]
-    public void MenuButtonsLoadScenesHideTheMaskAndQuit()
+    public void MenuButtonsLoadKnownScenesHideTheMaskAndQuit()
     {
         Scenes(("Menu", () => { }), ("Level1-1", () => { }));
         new GameObject().AddComponent<LoadYourScene>().LoadThisScene("Level1-1");
+        Assert.Equal("Level1-1", SceneManager.GetActiveScene().name);
+        new GameObject().AddComponent<LoadYourScene>().LoadThisScene("Level9-9");
         Assert.Equal("Level1-1", SceneManager.GetActiveScene().name);
         new GameObject().AddComponent<MultiplayerUI>().OnClick_SomeModel();
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);

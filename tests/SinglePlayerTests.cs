@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -19,16 +18,16 @@ public class FlickTests : Host
         Engine.Run(0.06f);
         Assert.True(power.activeSelf);
 
-        Mouse(player, "OnMouseDrag", -0.6f, -0.8f);
-        Near(53.13f, power.transform.eulerAngles.z);
+        Mouse(player, "OnMouseDrag", -0.6f, 0.8f);
+        Near(306.87f, power.transform.eulerAngles.z);
         Near(0.5f, power.GetComponent<Image>().fillAmount);
-        Mouse(player, "OnMouseUp", -0.6f, -0.8f);
+        Mouse(player, "OnMouseUp", -0.6f, 0.8f);
         Assert.False(power.activeSelf);
         body.velocity = Vector2.zero;
         Engine.Run(0.02f);
-        // minForce 300 for one 0.02 s step along (0.6, 0.8), less a step of gravity.
+        // minForce 300 for one 0.02 s step along (0.6, -0.8), and a step of gravity.
         Near(3.6f, body.velocity.x);
-        Near(4.8f - 0.196f, body.velocity.y);
+        Near(-4.8f - 0.196f, body.velocity.y);
         Assert.Equal(2, player.gameObject.layer);
         Engine.Run(0.76f);
         Assert.Equal(13, player.gameObject.layer);
@@ -48,15 +47,6 @@ public class FlickTests : Host
         body.velocity = Vector2.zero;
         Engine.Run(0.02f);
         Near(speed, body.velocity.x);
-    }
-
-    [Fact]
-    public void PowerTurnsBothWays()
-    {
-        var player = StartLevel();
-        Mouse(player, "OnMouseDown", 0, 0);
-        Mouse(player, "OnMouseDrag", -1, 1);
-        Near(315, UIManager.Power.transform.eulerAngles.z);
     }
 
     [Theory]
@@ -152,7 +142,7 @@ public class BreakTests : Host
     public void SpikeBreaksTheBottleAndTheLevelReloads()
     {
         var player = StartLevel();
-        Hit(player, Go("Spike", "Stab", 1, 0, typeof(BoxCollider2D)));
+        Hit(player, Solid("Stab"));
         Assert.True(Playing("bottle_break"));
         Assert.False(Camera.main.GetComponent<dg_simpleCamFollow>().enabled);
         Assert.Equal("Untagged", player.tag);
@@ -167,30 +157,25 @@ public class BreakTests : Host
     }
 
     [Fact]
-    public void BorderBreaksAndOtherContactsOnlySound()
-    {
-        var player = StartLevel();
-        Hit(player, Go("Wall", "Untagged", 1, 0, typeof(BoxCollider2D)), 50);
-        Assert.True(Playing("hit_wall"));
-        Assert.Equal("SinglePlayer", player.tag);
-        Hit(player, Go("Border", "Border", 1, 0, typeof(BoxCollider2D)));
-        Assert.Equal("Untagged", player.tag);
-    }
-
-    [Fact]
-    public void HitSoundWaitsForTheFirstSound()
+    public void BorderBreaksAndOtherContactsOnlySoundAfterTheFirstSound()
     {
         var player = StartLevel();
         player.PlayerFire();
-        Hit(player, Go("Wall", "Untagged", 1, 0, typeof(BoxCollider2D)));
+        Hit(player, Solid("Untagged"), 50);
         Assert.False(Playing("hit_wall"));
+        Engine.Run(0.6f);
+        Hit(player, Solid("Untagged"), 50);
+        Assert.True(Playing("hit_wall"));
+        Assert.Equal("SinglePlayer", player.tag);
+        Hit(player, Solid("Border"));
+        Assert.Equal("Untagged", player.tag);
     }
 
     [Fact]
     public void AdvertiseSceneDoesNotReload()
     {
         var player = StartLevel("Advertise");
-        Hit(player, Go("Spike", "Stab", 1, 0, typeof(BoxCollider2D)));
+        Hit(player, Solid("Stab"));
         Engine.Run(3.2f);
         Assert.True(player != null);
     }

@@ -81,7 +81,7 @@ public class TriggerTests : Host
         var coin = Add<GetCoin>(y: 1);
         var sprite = coin.gameObject.AddComponent<SpriteRenderer>();
 
-        Enter(show, Go("Rock", "Untagged", 0, 0, typeof(BoxCollider2D)));
+        Enter(show, Solid("Untagged"));
         Assert.False(show.triggeredItems[0].activeSelf);
         foreach (var t in new Component[] { show, tutorial, animation, coin }) Enter(t, bottle);
         Assert.True(show.triggeredItems.All(i => i.activeSelf));
