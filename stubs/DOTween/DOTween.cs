@@ -98,19 +98,7 @@ namespace DG.Tweening
     public static class DOTween
     {
         static TweenUpdater updater;
-        internal static TweenUpdater Updater
-        {
-            get
-            {
-                if (updater == null)
-                {
-                    var go = new GameObject("[DOTween]");
-                    UnityEngine.Object.DontDestroyOnLoad(go);
-                    updater = go.AddComponent<TweenUpdater>();
-                }
-                return updater;
-            }
-        }
+        internal static TweenUpdater Updater => updater == null ? updater = Engine.Hidden<TweenUpdater>("[DOTween]") : updater;
         public static Sequence Sequence() => new Sequence();
     }
 

@@ -20,19 +20,7 @@ namespace Photon.Pun
         // The client and server state lives on a hidden DontDestroyOnLoad object, so that
         // Engine.Reset clears it with everything else.
         static PhotonHandler handler;
-        internal static PhotonHandler Handler
-        {
-            get
-            {
-                if (handler == null)
-                {
-                    var go = new GameObject("[Photon]");
-                    UnityEngine.Object.DontDestroyOnLoad(go);
-                    handler = go.AddComponent<PhotonHandler>();
-                }
-                return handler;
-            }
-        }
+        internal static PhotonHandler Handler => handler == null ? handler = Engine.Hidden<PhotonHandler>("[Photon]") : handler;
 
         public static int SerializationRate { get; set; } = 10;
         public static ClientState NetworkClientState => Handler.state;
@@ -62,7 +50,7 @@ namespace Photon.Pun
 
         public static bool CreateRoom(string roomName)
         {
-            var room = new Room { Name = roomName ?? Guid.NewGuid().ToString() };
+            var room = new Room();
             Handler.rooms.Add(room);
             Handler.Join(room);
             return true;
@@ -157,7 +145,7 @@ namespace Photon.Pun
         {
             var h = PhotonNetwork.Handler;
             var room = h.rooms.FirstOrDefault();
-            if (room == null) h.rooms.Add(room = new Room { Name = Guid.NewGuid().ToString() });
+            if (room == null) h.rooms.Add(room = new Room());
             return h.Add(room, new Player());
         }
 

@@ -52,7 +52,7 @@ namespace Photon.Pun
 namespace Photon.Realtime
 {
     public enum ClientState { PeerCreated, ConnectedToMasterServer, Joined, Disconnected }
-    public enum DisconnectCause { None, DisconnectByClientLogic }
+    public enum DisconnectCause { DisconnectByClientLogic }
 
     public interface IInRoomCallbacks
     {
@@ -67,7 +67,6 @@ namespace Photon.Realtime
 
     public class Room
     {
-        public string Name { get; internal set; }
         internal readonly System.Collections.Generic.List<Player> Players = new System.Collections.Generic.List<Player>();
         public int PlayerCount => Players.Count;
     }

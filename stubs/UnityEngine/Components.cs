@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public float orthographicSize = 5;
-        const float width = 1920, height = 1080;
+        const float orthographicSize = 5, width = 1920, height = 1080;
 
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 

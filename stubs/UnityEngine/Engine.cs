@@ -169,6 +169,13 @@ namespace UnityEngine
             co.resumeTime = co.routine.Current is WaitForSeconds w ? Time.now + w.seconds : 0;
         }
 
+        // A library's own hidden object, which lives through scene loads.
+        internal static T Hidden<T>(string name) where T : MonoBehaviour
+        {
+            var go = new GameObject(name) { keep = true };
+            return go.AddComponent<T>();
+        }
+
         // ---- lifecycle ----
         internal static void Register(GameObject go) => (buildingAsset ? assets : objects).Add(go);
 

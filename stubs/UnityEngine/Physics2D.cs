@@ -57,7 +57,6 @@ namespace UnityEngine
     }
     public sealed class BoxCollider2D : Collider2D { }
     public sealed class PolygonCollider2D : Collider2D { }
-    public sealed class CircleCollider2D : Collider2D { }
 
     public sealed class PlatformEffector2D : Behaviour
     {
