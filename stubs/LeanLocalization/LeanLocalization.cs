@@ -28,7 +28,6 @@ namespace Lean.Localization
     public class LeanPhrase : MonoBehaviour
     {
         readonly Dictionary<string, string> entries = new Dictionary<string, string>();
-        internal new string name => gameObject.name;
         public void AddEntry(string language, string text) => entries[language] = text;
         internal string Text(string language) => language != null && entries.TryGetValue(language, out var t) ? t : null;
     }

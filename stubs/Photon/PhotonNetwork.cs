@@ -26,7 +26,7 @@ namespace Photon.Pun
         public static ClientState NetworkClientState => Handler.state;
         public static bool IsConnected => NetworkClientState != ClientState.PeerCreated && NetworkClientState != ClientState.Disconnected;
         internal static bool InRoom => NetworkClientState == ClientState.Joined;
-        public static Room CurrentRoom => InRoom ? Handler.room : null;
+        public static Room CurrentRoom => InRoom ? LocalPlayer.room : null;
         internal static Player LocalPlayer => Handler.local;
         public static bool IsMasterClient => InRoom && CurrentRoom.Players[0] == LocalPlayer;
 
@@ -94,7 +94,6 @@ namespace Photon.Pun
         internal ClientState state = ClientState.PeerCreated;
         internal readonly List<Room> rooms = new List<Room>();
         internal readonly List<object> targets = new List<object>();
-        internal Room room;
         internal Player local = new Player();
         int nextActor = 1;
         readonly List<(int frame, Action<MonoBehaviourPunCallbacks> callback)> queue = new List<(int, Action<MonoBehaviourPunCallbacks>)>();
@@ -111,7 +110,6 @@ namespace Photon.Pun
 
         internal void Join(Room room)
         {
-            this.room = room;
             Add(room, local);
             state = ClientState.Joined;
             Queue(c => c.OnJoinedRoom());
@@ -121,7 +119,7 @@ namespace Photon.Pun
         {
             player.room.Players.Remove(player);
             if (player.room.Players.Count == 0) rooms.Remove(player.room);
-            if (player != local && player.room == room && PhotonNetwork.InRoom)
+            if (player != local && player.room == local.room)
                 Queue(c => c.OnPlayerLeftRoom(player));
             player.room = null;
         }

@@ -193,7 +193,7 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value.Normalized();
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles => _localRotation.eulerAngles;
 
         // Keeps the world pose, as Unity does.
         public void SetParent(Transform p)
