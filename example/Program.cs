@@ -126,8 +126,10 @@ public static class Program
 
         var coin = GameObject.Find("Coin");
         coin.SendMessage("OnTriggerEnter2D", Bottle.GetComponent<Collider2D>());
-        Play(0.8f);
+        Play(0.76f);
         Show("coin", $"coin at {coin.transform.position}, alpha {coin.GetComponent<SpriteRenderer>().color.a:F2}, playing {Sounds}");
+        Play(0.06f);
+        Show("fade ended", $"coin gone {coin == null}");
 
         var bottle = Bottle;
         bottle.SendMessage("OnCollisionEnter2D", new Collision2D(GameObject.Find("Spike"), new Vector2(-2, 0)));

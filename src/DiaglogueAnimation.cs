@@ -43,10 +43,11 @@ public class DiaglogueAnimation : MonoBehaviour
             int characterCount = textInfo.characterCount;
 
             // The order is rebuilt when the character count changes, e.g. after the localized text
-            // is swapped.
+            // is swapped, and the walk starts again at its beginning.
             if(numbers.Length != textInfo.characterCount)
             {
                 numbers = SpawnUnduplicatedNumbers(textInfo.characterCount);
+                currentCharacter = a = 0;
             }
 
             // a steps through the shuffled order and wraps back to 0 after the last index.

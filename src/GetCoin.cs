@@ -14,13 +14,13 @@ public class GetCoin : MonoBehaviour
         {
             FindObjectOfType<AudioManager>().Play("getcoin");
             transform.DOMoveY(transform.position.y + 0.2f, 0.8f);
-            GetComponent<SpriteRenderer>().DOFade(0, 0.8f);
+            GetComponent<SpriteRenderer>().DOFade(0, 0.8f).OnComplete(DestroyCoin);
             isIn = false;
         }
     }
 
     /// <summary>
-    /// Nothing here calls this; it has to be called from elsewhere once the fade ends.
+    /// Called once the fade ends.
     /// </summary>
     public void DestroyCoin()
     {

@@ -10,8 +10,8 @@ public class UIController : MonoBehaviour
 
     private void Awake()
     {
-        // The controller persists across scene loads, but the BGM source is looked up only once in
-        // Start.
+        // The controller persists across scene loads; the BGM source is looked up again once the
+        // one held is gone.
         DontDestroyOnLoad(gameObject);   
     }
 
@@ -23,6 +23,7 @@ public class UIController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (AS_BGM == null) AS_BGM = GameObject.FindGameObjectWithTag("BGM").GetComponent<AudioSource>();
         // The slider value is copied to the volume every frame, so the slider is the only volume
         // control.
         AS_BGM.volume = Slider_BGMVolume.value;

@@ -41,11 +41,10 @@ public class WindowStairs : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Cap"))
         {
-            // The tween is only created when isOnStartMove is set, so this branch relies on that
-            // flag for a sequence to kill.
+            // The tween exists only when isOnStartMove is set; a still window has none to kill.
             if (collision.relativeVelocity.magnitude > 99999f)
             {
-                windowStairMove.Kill();
+                windowStairMove?.Kill();
                 GetComponent<PolygonCollider2D>().isTrigger = true;
                 //变成动力学
                 GetComponent<Rigidbody2D>().gravityScale = 1;

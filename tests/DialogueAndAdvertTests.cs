@@ -50,6 +50,8 @@ public class DialogueTests : Host
     {
         var text = Go("Text", "Untagged", 0, 0, typeof(TextMeshPro), typeof(DiaglogueAnimation)).GetComponent<TextMeshPro>();
         Engine.Run(0.5f);
+        text.text = new string('x', 999);
+        Engine.Run(0.5f);
         text.text = "a b";
         Engine.Run(2.5f);
         var colours = text.textInfo.meshInfo[0].colors32;
@@ -162,6 +164,10 @@ public class OldControllerTests : Host
         Hit(b, cap.gameObject);
         Assert.Equal(b.transform, cap.transform.parent);
         Assert.Equal(RigidbodyType2D.Kinematic, cap.bodyType);
+        Assert.Equal(Vector2.zero, cap.velocity);
+        Engine.Press(KeyCode.Space);
+        Engine.Run(0.04f);
+        Near(4 - 0.196f, cap.velocity.y);
 
         body.angularVelocity = 100;
         b.SendMessage("OnMouseEnter");

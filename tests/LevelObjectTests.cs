@@ -12,7 +12,7 @@ public class AudioTests : Host
     {
         Go("Audio").AddComponent<AudioManager>().sounds = new[] { "a", "b" }
             .Select(n => new Sound { name = n, clip = AudioClip.Create(n, 44100, 1, 44100, false) }).ToArray();
-        Go("Music").AddComponent<BackgroundMusic>();
+        Go("Music", "BGM", 0, 0, typeof(AudioSource)).AddComponent<BackgroundMusic>();
     }
 
     [Fact]
@@ -41,7 +41,7 @@ public class AudioTests : Host
     public void SliderSpeakersAndAudioTriggers()
     {
         Managers();
-        var bgm = Go("BGM", "BGM", 0, 0, typeof(AudioSource)).GetComponent<AudioSource>();
+        var bgm = GameObject.Find("Music").GetComponent<AudioSource>();
         var ui = Go("UI").AddComponent<UIController>();
         ui.Slider_BGMVolume = ui.gameObject.AddComponent<Slider>();
         var speakers = Go("Speakers").AddComponent<SpeakerManager>();
@@ -70,6 +70,9 @@ public class AudioTests : Host
         Enter(hide, bottle.gameObject);
         Enter(show, bottle.gameObject);
         Assert.DoesNotContain(AudioManager.instance.sounds, s => s.source.isPlaying);
+        Managers();
+        Engine.Run(0.04f);
+        Assert.Equal(0.3f, BackgroundMusic._BGM.GetComponent<AudioSource>().volume);
     }
 }
 
@@ -235,14 +238,16 @@ public class WindowTests : Host
         Assert.True(window == null);
     }
 
-    [Fact]
-    public void StairWindowBreaksOnlyAboveItsThreshold()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void StairWindowBreaksOnlyAboveItsThreshold(bool moving)
     {
         var window = Window<WindowStairs>();
         window.gameObject.AddComponent<PolygonCollider2D>();
         var body = window.gameObject.AddComponent<Rigidbody2D>();
         body.bodyType = RigidbodyType2D.Kinematic;
-        (window.tarPos, window.time, window.isOnStartMove) = (Go("T", "Untagged", 4).transform, 1, true);
+        (window.tarPos, window.time, window.isOnStartMove) = (Go("T", "Untagged", 4).transform, 1, moving);
         Engine.Run(0.5f);
         Hit(window, Thing("Cap"), 99999);
         Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);

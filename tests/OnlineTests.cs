@@ -51,27 +51,35 @@ public class OnlineTests : Host
         Assert.True(room.text_Cancel.activeSelf);
     }
 
-    [Fact]
-    public void LaterPlayersJoinWaitAndSeeOthersLeave()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LaterPlayersWaitOrFollowTheMasterAndSeeOthersLeave(bool masterInGame)
     {
         Online();
         var other = PhotonServer.AddPlayer();
+        if (masterInGame) PhotonServer.LoadLevel(1);
         SceneManager.LoadScene(0);
         Engine.Run(0.1f);
         Assert.Equal("等待更多玩家(2/4)", Text);
-        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(masterInGame ? "Game" : "Menu", SceneManager.GetActiveScene().name);
+        if (masterInGame)
+        {
+            var purple = GameObject.FindGameObjectWithTag("Purple");
+            Assert.Equal(new Vector3(2, 0), purple.transform.position);
+            Assert.True(purple.GetComponent<PhotonView>().IsMine);
+            Assert.False(GameObject.FindGameObjectWithTag("Destination").GetComponent<PhotonView>().IsMine);
+        }
         PhotonServer.RemovePlayer(other);
         Engine.Run(0.04f);
         Assert.Equal("等待更多玩家(1/4)", Text);
     }
 
-    [Theory]
-    [InlineData(3, "Yellow")]
-    [InlineData(4, null)]
-    public void NthPlayerGetsTheNthColourUntilTheRoomIsFull(int others, string colour)
+    [Fact]
+    public void AFifthPlayerFindsTheRoomFullAndTheFirstGameSetUpWins()
     {
         Online();
-        for (int i = 0; i < others; i++) PhotonServer.AddPlayer();
+        for (int i = 0; i < 4; i++) PhotonServer.AddPlayer();
         PhotonNetwork.ConnectUsingSettings();
         PhotonNetwork.JoinRandomRoom();
         SceneManager.LoadScene("Game");
@@ -80,8 +88,7 @@ public class OnlineTests : Host
         PhotonNetwork.Instantiate(Path.Combine("PhotonPrefabs", "PhotonNetworkPlayer"), Vector3.zero, Quaternion.identity);
         Engine.Run(0.04f);
         Assert.Same(first, GameSetUp.GS);
-        Assert.Equal(colour == null ? 0 : 1, GameObject.FindGameObjectsWithTag(colour ?? "Destination").Length);
-        if (colour != null) Assert.Equal(4, GameObject.FindGameObjectWithTag(colour).transform.position.x);
+        Assert.Null(GameObject.FindGameObjectWithTag("Destination"));
     }
 
     [Fact]

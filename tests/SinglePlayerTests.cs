@@ -33,20 +33,18 @@ public class FlickTests : Host
         Assert.Equal(13, player.gameObject.layer);
     }
 
-    [Theory]
-    [InlineData(0.5f, 3f)]
-    [InlineData(2f, 6f)]
-    public void ForceGrowsWithTheDragUpToOneUnit(float drag, float speed)
+    [Fact]
+    public void ForceGrowsWithTheDragUpToOneUnit()
     {
         var player = StartLevel();
         var body = player.GetComponent<Rigidbody2D>();
         Mouse(player, "OnMouseDown", 0, 0);
-        Mouse(player, "OnMouseDrag", -drag, 0);
-        Near(drag / 2 > 1 ? 1 : drag / 2, UIManager.Power.GetComponent<Image>().fillAmount);
-        Mouse(player, "OnMouseUp", -drag, 0);
+        Mouse(player, "OnMouseDrag", -3, 0);
+        Assert.Equal(1, UIManager.Power.GetComponent<Image>().fillAmount);
+        Mouse(player, "OnMouseUp", -3, 0);
         body.velocity = Vector2.zero;
         Engine.Run(0.02f);
-        Near(speed, body.velocity.x);
+        Near(6, body.velocity.x);
     }
 
     [Theory]

@@ -92,13 +92,13 @@ public class TriggerTests : Host
         Assert.Equal((false, false), (tutorial.g1_active.activeSelf, tutorial.g2_deactive.activeSelf));
         Assert.False(animation.GetComponent<Animator>().enabled);
 
-        Engine.Run(0.84f);
+        Engine.Run(0.76f);
         Near(1.2f, coin.transform.position.y);
         Near(0, sprite.color.a);
         Enter(coin, bottle);
         Assert.False(Playing("getcoin"));
-        coin.DestroyCoin();
-        Engine.Run(0.02f);
+        Assert.True(coin != null);
+        Engine.Run(0.06f);
         Assert.True(coin == null);
     }
 }

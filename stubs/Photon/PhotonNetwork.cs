@@ -1,7 +1,8 @@
 // Stand-in for Photon PUN 2 and its servers, in one process: one client (this program) and an
 // in-process game server holding rooms. Client states and callbacks follow PUN: the state changes
 // at once, and callbacks reach their targets on the next frame through a hidden handler object.
-// PhotonServer is the host side: it puts other players into a room and takes them out.
+// PhotonServer is the host side: it puts other players into a room and takes them out, and puts
+// the room's master into a level.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +24,7 @@ namespace Photon.Pun
         internal static PhotonHandler Handler => handler == null ? handler = Engine.Hidden<PhotonHandler>("[Photon]") : handler;
 
         public static int SerializationRate { get; set; } = 10;
+        public static bool AutomaticallySyncScene { get => Handler.syncScene; set => Handler.syncScene = value; }
         public static ClientState NetworkClientState => Handler.state;
         public static bool IsConnected => NetworkClientState != ClientState.PeerCreated && NetworkClientState != ClientState.Disconnected;
         internal static bool InRoom => NetworkClientState == ClientState.Joined;
@@ -63,9 +65,21 @@ namespace Photon.Pun
             Handler.Queue(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
         }
 
-        public static void LoadLevel(int levelNumber) => UnityEngine.SceneManagement.SceneManager.LoadScene(levelNumber);
+        // With AutomaticallySyncScene the room keeps the level its master loads, for later joiners.
+        public static void LoadLevel(int levelNumber)
+        {
+            if (AutomaticallySyncScene && IsMasterClient) CurrentRoom.level = levelNumber;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(levelNumber);
+        }
 
-        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation)
+        public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation) =>
+            Instantiate(prefabName, position, rotation, LocalPlayer.ActorNumber);
+
+        // A room object: owner 0, the master's.
+        public static GameObject InstantiateRoomObject(string prefabName, Vector3 position, Quaternion rotation) =>
+            Instantiate(prefabName, position, rotation, 0);
+
+        static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int owner)
         {
             if (!InRoom || !Engine.prefabs.TryGetValue(prefabName, out var prefab))
             {
@@ -74,11 +88,9 @@ namespace Photon.Pun
             }
             var go = UnityEngine.Object.Instantiate(prefab, position, rotation);
             var view = go.GetComponent<PhotonView>();
-            if (view != null) view.OwnerActorNr = LocalPlayer.ActorNumber;
+            if (view != null) view.OwnerActorNr = owner;
             return go;
         }
-        public static GameObject InstantiateRoomObject(string prefabName, Vector3 position, Quaternion rotation) =>
-            Instantiate(prefabName, position, rotation);
 
         public static void Destroy(GameObject targetGo) => UnityEngine.Object.Destroy(targetGo);
 
@@ -92,6 +104,7 @@ namespace Photon.Pun
     internal sealed class PhotonHandler : MonoBehaviour
     {
         internal ClientState state = ClientState.PeerCreated;
+        internal bool syncScene;
         internal readonly List<Room> rooms = new List<Room>();
         internal readonly List<object> targets = new List<object>();
         internal Player local = new Player();
@@ -112,6 +125,7 @@ namespace Photon.Pun
         {
             Add(room, local);
             state = ClientState.Joined;
+            if (syncScene && room.level >= 0) UnityEngine.SceneManagement.SceneManager.LoadScene(room.level);
             Queue(c => c.OnJoinedRoom());
         }
 
@@ -148,5 +162,8 @@ namespace Photon.Pun
         }
 
         public static void RemovePlayer(Player player) => PhotonNetwork.Handler.Leave(player);
+
+        // The open room's master, a player put in here, loads a level.
+        public static void LoadLevel(int level) => PhotonNetwork.Handler.rooms.First().level = level;
     }
 }

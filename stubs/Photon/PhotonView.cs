@@ -69,5 +69,6 @@ namespace Photon.Realtime
     {
         internal readonly System.Collections.Generic.List<Player> Players = new System.Collections.Generic.List<Player>();
         public int PlayerCount => Players.Count;
+        internal int level = -1;
     }
 }

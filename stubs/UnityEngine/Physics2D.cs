@@ -13,10 +13,21 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity, mass = 1, gravityScale = 1;
-        public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
+        RigidbodyType2D type;
         Vector2 force;
         float torque;
+
+        // A static body has no velocity or spin.
+        public RigidbodyType2D bodyType
+        {
+            get => type;
+            set
+            {
+                type = value;
+                if (value == RigidbodyType2D.Static) (velocity, angularVelocity) = (Vector2.zero, 0);
+            }
+        }
 
         public bool isKinematic
         {
