@@ -194,7 +194,7 @@ public class BreakBlocker : MonoBehaviourPunCallbacks
             capCd.isTrigger = true;
             cap.transform.SetParent(gameObject.transform);
             cap.transform.localPosition = capLocalPos;
-            cap.transform.rotation = new Quaternion(0, 0, 0, 0);
+            cap.transform.rotation = Quaternion.identity;
             allowLaunch = true;
         }
         // While the cap is away, touching a "CapClone" swaps the two objects' positions and
@@ -259,18 +259,16 @@ public class BreakBlocker : MonoBehaviourPunCallbacks
         capCd.isTrigger = false;
         capRg.bodyType = RigidbodyType2D.Dynamic;
         GetComponent<PolygonCollider2D>().isTrigger = true;
-        gameObject.tag = null;
+        gameObject.tag = "Untagged";
         foreach (PolygonCollider2D PG in polygonColliders)
         {
             PG.isTrigger = false;
-            // This inner loop runs once for every collider, so each piece gets one random push per
-            // collider in the array.
-            foreach (Rigidbody2D RB in rigidbody2Ds)
-            {
-                RB.bodyType = RigidbodyType2D.Dynamic;
-                RB.gravityScale = 0;
-                RB.AddForce(new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)));
-            }
+        }
+        foreach (Rigidbody2D RB in rigidbody2Ds)
+        {
+            RB.bodyType = RigidbodyType2D.Dynamic;
+            RB.gravityScale = 0;
+            RB.AddForce(new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)));
         }
     }
 }

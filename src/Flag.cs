@@ -33,25 +33,26 @@ public class Flag : MonoBehaviourPun
     }
     /// <summary>
     /// Tags must match the colour names exactly, and any other tag is ignored. Each client that
-    /// sees the contact sends the RPC, so it may arrive more than once.
+    /// sees the contact sends the RPC; through the server every client gets them in the same
+    /// order, and the first one wins.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.gameObject.CompareTag("Orange"))
         {
-            photonView.RPC("RPC_DeclareWinnerOrange", RpcTarget.All);
+            photonView.RPC("RPC_DeclareWinnerOrange", RpcTarget.AllViaServer);
         }
         else if (collision.gameObject.CompareTag("Purple"))
         {
-            photonView.RPC("RPC_DeclareWinnerPurple", RpcTarget.All);
+            photonView.RPC("RPC_DeclareWinnerPurple", RpcTarget.AllViaServer);
         }
         else if (collision.gameObject.CompareTag("Blue"))
         {
-            photonView.RPC("RPC_DeclareWinnerBlue", RpcTarget.All);
+            photonView.RPC("RPC_DeclareWinnerBlue", RpcTarget.AllViaServer);
         }
         else if (collision.gameObject.CompareTag("Yellow"))
         {
-            photonView.RPC("RPC_DeclareWinnerYellow", RpcTarget.All);
+            photonView.RPC("RPC_DeclareWinnerYellow", RpcTarget.AllViaServer);
         }
     }
     /// <summary>
@@ -61,6 +62,7 @@ public class Flag : MonoBehaviourPun
     [PunRPC]
     private void RPC_DeclareWinnerOrange()
     {
+        if (winner != null) return;
         winner = "Orange";
         GetComponent<SpriteRenderer>().sprite = sprites[1];
         GetComponent<BoxCollider2D>().enabled = false;
@@ -69,6 +71,7 @@ public class Flag : MonoBehaviourPun
     [PunRPC]
     private void RPC_DeclareWinnerPurple()
     {
+        if (winner != null) return;
         winner = "Purple";
         GetComponent<SpriteRenderer>().sprite = sprites[2];
         GetComponent<BoxCollider2D>().enabled = false;
@@ -77,6 +80,7 @@ public class Flag : MonoBehaviourPun
     [PunRPC]
     private void RPC_DeclareWinnerBlue()
     {
+        if (winner != null) return;
         winner = "Blue";
         GetComponent<SpriteRenderer>().sprite = sprites[3];
         GetComponent<BoxCollider2D>().enabled = false;
@@ -85,6 +89,7 @@ public class Flag : MonoBehaviourPun
     [PunRPC]
     private void RPC_DeclareWinnerYellow()
     {
+        if (winner != null) return;
         winner = "Yellow";
         GetComponent<SpriteRenderer>().sprite = sprites[4];
         GetComponent<BoxCollider2D>().enabled = false;

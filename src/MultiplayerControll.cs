@@ -245,37 +245,35 @@ public class MultiplayerControll : MonoBehaviourPunCallbacks
         capCd.isTrigger = false;
         capRg.bodyType = RigidbodyType2D.Dynamic;
         GetComponent<PolygonCollider2D>().isTrigger = true;// 生成碎片
-        // The inner loop runs once per collider. With N colliders, each fragment body gets its
-        // push N times and N destroy coroutines start.
         foreach (PolygonCollider2D polygonCollider in polygonColliders)
         {
             polygonCollider.isTrigger = false;
-            foreach (Rigidbody2D rigidbody2d in rigidbody2Ds)
-            {
-                rigidbody2d.bodyType = RigidbodyType2D.Dynamic;
-                if (Level3)
-                {
-                    rigidbody2d.mass = 4;
-                    capRg.mass = 4;
-                    rigidbody2d.AddForce(new Vector2(10, 10));
-                }
-                else if (Level2)
-                {
-                    rigidbody2d.gravityScale = 0;
-                    capRg.gravityScale = 0;
-                    rigidbody2d.AddForce(new Vector2(10, 10));
-                }
-                else
-                {
-                    rigidbody2d.AddForce(new Vector2(5, 5));
-                }
-            }
             StartCoroutine(DelayBreakAndDestroy(polygonCollider));
+        }
+        foreach (Rigidbody2D rigidbody2d in rigidbody2Ds)
+        {
+            rigidbody2d.bodyType = RigidbodyType2D.Dynamic;
+            if (Level3)
+            {
+                rigidbody2d.mass = 4;
+                capRg.mass = 4;
+                rigidbody2d.AddForce(new Vector2(10, 10));
+            }
+            else if (Level2)
+            {
+                rigidbody2d.gravityScale = 0;
+                capRg.gravityScale = 0;
+                rigidbody2d.AddForce(new Vector2(10, 10));
+            }
+            else
+            {
+                rigidbody2d.AddForce(new Vector2(5, 5));
+            }
         }
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.CompareTag("CheckPoint"))
+        if (PV.IsMine && collision.gameObject.CompareTag("CheckPoint"))
         {
             // A checkpoint name needs at least 5 characters, with a digit in the 5th place.
             // Otherwise Substring or int.Parse throws. E.g. "L01_3" saves level "L01" and position
@@ -290,11 +288,11 @@ public class MultiplayerControll : MonoBehaviourPunCallbacks
     IEnumerator DelayBreakAndDestroy(PolygonCollider2D collider)
     {
         // Fragments collide for 0.3 s, then turn into triggers. After 3 more seconds the owner
-        // destroys the whole bottle across the network.
+        // destroys the whole bottle across the network, once, from the first collider's coroutine.
         yield return new WaitForSeconds(0.3f);
         collider.isTrigger = true;
         yield return new WaitForSeconds(3);
-        if (PV.IsMine == true)
+        if (PV.IsMine == true && collider == polygonColliders[0])
         {
             Debug.Log("isMine");
             PhotonNetwork.Destroy(gameObject);

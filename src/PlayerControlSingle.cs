@@ -262,7 +262,7 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
             capCd.isTrigger = true;
             cap.transform.SetParent(gameObject.transform);
             cap.transform.localPosition = capLocalPos;
-            cap.transform.rotation = new Quaternion(0, 0, 0, 0);
+            cap.transform.rotation = Quaternion.identity;
             allowLaunch = true;
         }
         else if (collision.gameObject.CompareTag("CapClone"))
@@ -326,44 +326,41 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
         foreach (var polygonCollider in polygonColliders)
         {
             polygonCollider.isTrigger = false;
+        }
+        foreach (var rigbidbody2D in rigidbody2Ds)
+        {
 
-            // This loop runs once per entry in polygonColliders, so each shard body gets that many
-            // random pushes.
-            foreach (var rigbidbody2D in rigidbody2Ds)
+            rigbidbody2D.bodyType = RigidbodyType2D.Dynamic;
+            if (Level3)
             {
+                rigbidbody2D.mass = 4;
+                capRg.mass = 4;
+                rigbidbody2D.AddForce(new Vector2(UnityEngine.Random.Range(-50f, 50f), UnityEngine.Random.Range(-50f, 50f)));
+            }
+            else if (Level2)
+            {
+                rigbidbody2D.gravityScale = 0;
+                capRg.gravityScale = 0;
+                rigbidbody2D.AddForce(new Vector2(UnityEngine.Random.Range(-10f, 10f), UnityEngine.Random.Range(-10f, 10f)));
+            }
+            else
+            {
+                rigbidbody2D.AddForce(new Vector2(UnityEngine.Random.Range(-20f, 20f), UnityEngine.Random.Range(-20f, 20f)));
+            }
+        }
+        if (gameObject.CompareTag("SinglePlayer"))
+        {
+            // No reload in the "Advertise" scene.
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Advertise")
+            {
+                StartCoroutine(WaitUntillRespawn());
+            }
+        }
 
-                rigbidbody2D.bodyType = RigidbodyType2D.Dynamic;
-                if (Level3)
-                {
-                    rigbidbody2D.mass = 4;
-                    capRg.mass = 4;
-                    rigbidbody2D.AddForce(new Vector2(UnityEngine.Random.Range(-50f, 50f), UnityEngine.Random.Range(-50f, 50f)));
-                }
-                else if (Level2)
-                {
-                    rigbidbody2D.gravityScale = 0;
-                    capRg.gravityScale = 0;
-                    rigbidbody2D.AddForce(new Vector2(UnityEngine.Random.Range(-10f, 10f), UnityEngine.Random.Range(-10f, 10f)));
-                }
-                else
-                {
-                    rigbidbody2D.AddForce(new Vector2(UnityEngine.Random.Range(-20f, 20f), UnityEngine.Random.Range(-20f, 20f)));
-                }
-            }
-            if (gameObject.CompareTag("SinglePlayer"))
-            {
-                // No reload in the "Advertise" scene.
-                if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Advertise")
-                {
-                    StartCoroutine(WaitUntillRespawn());
-                }
-            }
-
-            if (isInteractivity)
-            {
-                // Untagged so the "SinglePlayer" checks stop matching after the bottle breaks.
-                transform.tag = "Untagged";
-            }
+        if (isInteractivity)
+        {
+            // Untagged so the "SinglePlayer" checks stop matching after the bottle breaks.
+            transform.tag = "Untagged";
         }
     }
 

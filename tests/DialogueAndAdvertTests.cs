@@ -158,11 +158,13 @@ public class OldControllerTests : Host
         var clone = Go("Clone", "CapClone", 5, 5, typeof(BoxCollider2D));
         Hit(b, clone);
         Assert.Equal(new Vector3(5, 5), cap.transform.position);
+        cap.angularVelocity = 90;
         Engine.Press(KeyCode.Space);
         Engine.Run(0.02f);
         Near(4 - 2 * 0.196f, cap.velocity.y);
         Hit(b, cap.gameObject);
         Assert.Equal(b.transform, cap.transform.parent);
+        Assert.Equal(0, cap.transform.eulerAngles.z);
         Assert.Equal(RigidbodyType2D.Kinematic, cap.bodyType);
         Assert.Equal(Vector2.zero, cap.velocity);
         Engine.Press(KeyCode.Space);
@@ -197,7 +199,7 @@ public class OldControllerTests : Host
         var b = Blocker();
         Hit(b, Go(tag, tag, 0, 0, typeof(BoxCollider2D)), speed);
         Assert.Equal(breaks, b.GetComponent<PolygonCollider2D>().isTrigger);
-        Assert.Equal(breaks ? null : "SinglePlayer", b.tag);
+        Assert.Equal(breaks ? "Untagged" : "SinglePlayer", b.tag);
         Assert.Equal(breaks, b.rigidbody2Ds.All(r => r.bodyType == RigidbodyType2D.Dynamic && r.gravityScale == 0));
     }
 }

@@ -140,10 +140,10 @@ public class OnlineBottleTests : Host
         Assert.Equal(mine, !Camera.main.GetComponent<dg_simpleCamFollow>().enabled);
         Assert.Equal(mine ? "Untagged" : "SinglePlayer", b.tag);
         if (!mine) return;
-        Assert.All(b.rigidbody2Ds, r => Assert.Equal(RigidbodyType2D.Dynamic, r.bodyType));
         Assert.False(b.polygonColliders[0].isTrigger);
         Engine.Run(0.32f);
         Assert.True(b.polygonColliders[0].isTrigger);
+        Assert.All(b.rigidbody2Ds, r => Near(0.1f, r.velocity.x));
         Engine.Run(2.9f);
         Assert.True(b != null);
         Engine.Run(0.1f);
@@ -164,6 +164,7 @@ public class OnlineBottleTests : Host
         Enter(flag, Solid("SinglePlayer"));
         Assert.True(flag.GetComponent<BoxCollider2D>().enabled);
         Enter(flag, Solid("Blue"));
+        flag.photonView.RPC("RPC_DeclareWinnerOrange", RpcTarget.AllViaServer);
         Assert.Same(flag.sprites[3], flag.GetComponent<SpriteRenderer>().sprite);
         Assert.False(flag.GetComponent<BoxCollider2D>().enabled);
         Assert.Contains("Winner is Blue", log.ToString());

@@ -90,6 +90,7 @@ public class CapTests : Host
         Assert.Null(cap.transform.parent);
         Assert.Equal(RigidbodyType2D.Dynamic, cap.bodyType);
         Assert.False(cap.GetComponent<BoxCollider2D>().isTrigger);
+        cap.angularVelocity = 90;
         Engine.Run(0.02f);
         Near(4 - 0.196f, cap.velocity.y);
         player.PlayerFire();
@@ -99,6 +100,7 @@ public class CapTests : Host
         Hit(player, cap.gameObject, -3);
         Assert.Equal(player.transform, cap.transform.parent);
         Assert.Equal(new Vector3(0, 0.6f), cap.transform.localPosition);
+        Assert.Equal(0, cap.transform.eulerAngles.z);
         Assert.Equal(Vector2.zero, cap.velocity);
         Assert.True(cap.GetComponent<BoxCollider2D>().isTrigger);
         player.PlayerFire();

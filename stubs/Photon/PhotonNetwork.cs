@@ -11,7 +11,7 @@ using UnityEngine;
 
 namespace Photon.Pun
 {
-    public enum RpcTarget { All }
+    public enum RpcTarget { All, AllViaServer }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class PunRPC : Attribute { }

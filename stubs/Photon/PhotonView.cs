@@ -16,7 +16,8 @@ namespace Photon.Pun
             ? !PhotonNetwork.InRoom || PhotonNetwork.IsMasterClient
             : PhotonNetwork.InRoom && OwnerActorNr == PhotonNetwork.LocalPlayer.ActorNumber;
 
-        // With one client here, RpcTarget.All runs the [PunRPC] method on this object at once.
+        // With one client here, RpcTarget.All and AllViaServer run the [PunRPC] method on this
+        // object at once.
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
         {
             foreach (var script in gameObject.components.OfType<MonoBehaviour>().ToList())

@@ -60,7 +60,9 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keep;
-        public string tag = "Untagged";
+        string _tag = "Untagged";
+        // Unity throws on a tag that is not defined, null among them.
+        public string tag { get => _tag; set => _tag = value ?? throw new ArgumentNullException(nameof(tag)); }
         public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
@@ -177,7 +179,17 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value); }
         public Transform root => _parent == null ? this : _parent.root;
-        public Quaternion localRotation { get => _localRotation; set => _localRotation = value.Normalized(); }
+        public Quaternion localRotation
+        {
+            get => _localRotation;
+            // As Unity does, an all-zero rotation is refused with an error and the old one stays.
+            set
+            {
+                if (value.x == 0 && value.y == 0 && value.z == 0 && value.w == 0)
+                    Debug.LogError($"transform.rotation assign attempt for '{name}' is not valid. Input rotation is {{ 0, 0, 0, 0 }}.");
+                else _localRotation = value.Normalized();
+            }
+        }
         Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
         static Vector3 Inverse(Vector3 s) => new Vector3(1 / s.x, 1 / s.y, 1 / s.z);
 
@@ -190,7 +202,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
-            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value.Normalized();
+            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles => _localRotation.eulerAngles;
