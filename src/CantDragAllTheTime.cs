@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class CantDragAllTheTime : MonoBehaviour
 {
-    private BoxCollider2D ncollider2D;
+    private BoxCollider2D playerCollider;
 
     void Start()
     {
-        ncollider2D = GameObject.FindGameObjectWithTag("SinglePlayer").GetComponent<BoxCollider2D>();
+        playerCollider = GameObject.FindGameObjectWithTag("SinglePlayer").GetComponent<BoxCollider2D>();
     }
 
     /// <summary>
@@ -16,13 +16,13 @@ public class CantDragAllTheTime : MonoBehaviour
     /// </summary>
     private void OnMouseUp()
     {
-        StartCoroutine(br());
-        ncollider2D.enabled = false;
+        StartCoroutine(EnableColliderAgain());
+        playerCollider.enabled = false;
     }
 
-    IEnumerator br()
+    IEnumerator EnableColliderAgain()
     {
         yield return new WaitForSeconds(0.5f);
-        ncollider2D.enabled = true;
+        playerCollider.enabled = true;
     }
 }

@@ -24,13 +24,13 @@ public class SpawnVolleyball : MonoBehaviour
         GameObject volleyball = Instantiate(volleyballPrefab, spawnPos.position, Quaternion.identity);
         // The launch force is random in each axis within the min/max ranges set in the Inspector.
         volleyball.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(forceValueXmin, forceValueXmax), Random.Range(forceValueYmin, forceValueYmax)));
-        StartCoroutine(Wait(volleyball));
+        StartCoroutine(WaitToDestroy(volleyball));
     }
     /// <summary>
     /// Each ball is destroyed destroyTime seconds after it spawns, whether or not it is still in
     /// play.
     /// </summary>
-    IEnumerator Wait(GameObject go)
+    IEnumerator WaitToDestroy(GameObject go)
     {
         yield return new WaitForSeconds(destroyTime);
         Destroy(go);
