@@ -121,13 +121,13 @@ public class BreakBlocker : MonoBehaviourPunCallbacks
         {
             return;
         }
-        Vector3 v1 = pressPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 dragVector = pressPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
         distance = Vector3.Distance(pressPos, Camera.main.ScreenToWorldPoint(Input.mousePosition));
 
-        float degree = Vector3.Angle(v1, Vector3.right);
+        float degree = Vector3.Angle(dragVector, Vector3.right);
 
         // Vector3.Angle is unsigned, so the cross product's z sign picks the rotation direction.
-        if (Vector3.Cross(v1, Vector3.right).z > 0)
+        if (Vector3.Cross(dragVector, Vector3.right).z > 0)
             Power.transform.rotation = Quaternion.AngleAxis(-degree, Vector3.forward);
         else
             Power.transform.rotation = Quaternion.AngleAxis(degree, Vector3.forward);
@@ -202,14 +202,14 @@ public class BreakBlocker : MonoBehaviourPunCallbacks
         if (collision.gameObject.tag == "CapClone" && !allowLaunch)
         {
             GameObject obj = collision.gameObject;
-            Vector3 vec = obj.transform.position;
-            Vector3 vec2 = cap.transform.position;
-            Quaternion qul = obj.transform.rotation;
-            Quaternion qul2 = cap.transform.rotation;
-            cap.transform.position = vec;
-            cap.transform.rotation = qul;
-            obj.transform.position = vec2;
-            obj.transform.rotation = qul2;
+            Vector3 clonePos = obj.transform.position;
+            Vector3 capPos = cap.transform.position;
+            Quaternion cloneRotation = obj.transform.rotation;
+            Quaternion capRotation = cap.transform.rotation;
+            cap.transform.position = clonePos;
+            cap.transform.rotation = cloneRotation;
+            obj.transform.position = capPos;
+            obj.transform.rotation = capRotation;
         }
 
     }

@@ -151,12 +151,12 @@ public class MultiplayerControll : MonoBehaviourPunCallbacks
         {
             return;
         }
-        Vector3 ppos = pressPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 dragVector = pressPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
         distance = Vector3.Distance(pressPos, Camera.main.ScreenToWorldPoint(Input.mousePosition));
         // Vector3.Angle is unsigned (0 to 180), so the sign of the cross product's z picks the
         // rotation direction.
-        float angle = Vector3.Angle(ppos, Vector3.right);
-        if (Vector3.Cross(ppos, Vector3.right).z > 0)
+        float angle = Vector3.Angle(dragVector, Vector3.right);
+        if (Vector3.Cross(dragVector, Vector3.right).z > 0)
         {
             Power.transform.rotation = Quaternion.AngleAxis(-angle, Vector3.forward);
         }

@@ -107,7 +107,7 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
             FindObjectOfType<AudioManager>().Play("firecap");
             allowLaunch = false;
             // Not normalized, so launch force grows with the bottom-to-top distance of the bottle.
-            var localPos = top.position - bottom.position;
+            var axis = top.position - bottom.position;
             capCd.isTrigger = false;
 
             // Level2 fires with no gravity and 30% of capForce.
@@ -123,11 +123,11 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
 
             if (Level2)
             {
-                capRg.AddForce(localPos * capForce * 0.3f);
+                capRg.AddForce(axis * capForce * 0.3f);
             }
             else
             {
-                capRg.AddForce(localPos * capForce);
+                capRg.AddForce(axis * capForce);
             }
 
             // Detached so the cap moves freely; a collision with the "Cap" tag parents it back.
@@ -190,8 +190,8 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
 
         // Layer 2 is Unity's Ignore Raycast layer for 0.75 s, after which the bottle returns to
         // layer 13.
-        StartCoroutine(bs());
-        StopCoroutine(bs());
+        StartCoroutine(IgnoreRaycastAWhile());
+        StopCoroutine(IgnoreRaycastAWhile());
     }
     public void FixInteract()
     {
@@ -204,16 +204,16 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
 
         if (Input.GetKey(KeyCode.RightArrow))
             Debug.Log("RightArrow");
-        var mousePos = pressPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        var dragVector = pressPos - Camera.main.ScreenToWorldPoint(Input.mousePosition);
         distance = Vector3.Distance(pressPos, Camera.main.ScreenToWorldPoint(Input.mousePosition));
         // Vector3.Angle is unsigned (0–180); the sign of the cross product's z picks which way the
         // indicator turns.
-        var targetDir = Vector3.Angle(mousePos, Vector3.right);
-        var Angle = Vector3.Cross(mousePos, Vector3.right).z;
-        if (Angle > 0)
-            UIManager.Power.transform.rotation = Quaternion.AngleAxis(-targetDir, Vector3.forward);
+        var angle = Vector3.Angle(dragVector, Vector3.right);
+        var crossZ = Vector3.Cross(dragVector, Vector3.right).z;
+        if (crossZ > 0)
+            UIManager.Power.transform.rotation = Quaternion.AngleAxis(-angle, Vector3.forward);
         else
-            UIManager.Power.transform.rotation = Quaternion.AngleAxis(targetDir, Vector3.forward);
+            UIManager.Power.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
         // The power bar fills over a drag distance of 2; e.g. 1.5 gives a fill of 0.75.
         if (distance <= 2)
         {
@@ -296,14 +296,14 @@ public class PlayerControlSingle : Photon.Pun.MonoBehaviourPunCallbacks
         {
             // Name format: first three characters save the level, the character at index 4 the
             // position; e.g. "L01_3" gives "L01" and 3. Shorter names or a non-digit there throw.
-            var a = collision.gameObject.name.Substring(0, 3);
-            var b = collision.gameObject.name.Substring(4, 1);
-            PlayerPrefs.SetString("SavedLevel",a);
-            PlayerPrefs.SetInt("SavedLevelPos",int.Parse(b));
+            var savedLevel = collision.gameObject.name.Substring(0, 3);
+            var savedLevelPos = collision.gameObject.name.Substring(4, 1);
+            PlayerPrefs.SetString("SavedLevel",savedLevel);
+            PlayerPrefs.SetInt("SavedLevelPos",int.Parse(savedLevelPos));
         }
     }
 
-    IEnumerator bs()
+    IEnumerator IgnoreRaycastAWhile()
     {
         gameObject.layer = 2;
         yield return new WaitForSeconds(0.75f);
