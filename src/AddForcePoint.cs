@@ -13,12 +13,12 @@ public class AddForcePoint : MonoBehaviour
     /// Starting at point 2 needs at least 3 points.
     /// </summary>
     int index = 2;
-    RightJoystick RightJoystickDirection;
+    RightJoystick rightJoystick;
 
     void Start()
     {
         addPosition.transform.position = bottlePoints[index].position;
-        RightJoystickDirection = GameObject.FindGameObjectWithTag("RightJoystick").GetComponent<RightJoystick>();
+        rightJoystick = GameObject.FindGameObjectWithTag("RightJoystick").GetComponent<RightJoystick>();
     }
     void LateUpdate()
     {
@@ -35,7 +35,7 @@ public class AddForcePoint : MonoBehaviour
             return;
         }
         // Advances the target, wrapping from the last point back to 0.
-        index = index == bottlePoints.Length - 1 ? index = 0 : ++ index;
+        index = index == bottlePoints.Length - 1 ? 0 : index + 1;
     }
     public void MoveAntiClockwise()
     {
@@ -58,22 +58,22 @@ public class AddForcePoint : MonoBehaviour
         // it or Direction.x is exactly 0, nothing moves.
         if (RightJoystick.isAddPositionXLargerThan == 0)
         {
-            if (RightJoystickDirection.Direction.x > 0 && goParent.transform.rotation.z < 0)
+            if (rightJoystick.Direction.x > 0 && goParent.transform.rotation.z < 0)
             {
                 MoveAntiClockwise();
                 Debug.Log("1");
             }
-            else if (RightJoystickDirection.Direction.x > 0 && goParent.transform.rotation.z > 0)
+            else if (rightJoystick.Direction.x > 0 && goParent.transform.rotation.z > 0)
             {
                 MoveClockwise();
                 Debug.Log("2");
             }
-            else if (RightJoystickDirection.Direction.x < 0 && goParent.transform.rotation.z < 0)
+            else if (rightJoystick.Direction.x < 0 && goParent.transform.rotation.z < 0)
             {
                 MoveClockwise();
                 Debug.Log("3");
             }
-            else if (RightJoystickDirection.Direction.x < 0 && goParent.transform.rotation.z > 0)
+            else if (rightJoystick.Direction.x < 0 && goParent.transform.rotation.z > 0)
             {
                 MoveAntiClockwise();
                 Debug.Log("4");
@@ -81,22 +81,22 @@ public class AddForcePoint : MonoBehaviour
         }
         else if (RightJoystick.isAddPositionXLargerThan == 1)
         {
-            if (RightJoystickDirection.Direction.x > 0 && goParent.transform.rotation.z < 0)
+            if (rightJoystick.Direction.x > 0 && goParent.transform.rotation.z < 0)
             {
                 MoveClockwise();
                 Debug.Log("5");
             }
-            else if (RightJoystickDirection.Direction.x > 0 && goParent.transform.rotation.z > 0)
+            else if (rightJoystick.Direction.x > 0 && goParent.transform.rotation.z > 0)
             {
                 MoveAntiClockwise();
                 Debug.Log("6");
             }
-            else if (RightJoystickDirection.Direction.x < 0 && goParent.transform.rotation.z < 0)
+            else if (rightJoystick.Direction.x < 0 && goParent.transform.rotation.z < 0)
             {
                 MoveAntiClockwise();
                 Debug.Log("7");
             }
-            else if (RightJoystickDirection.Direction.x < 0 && goParent.transform.rotation.z > 0)
+            else if (rightJoystick.Direction.x < 0 && goParent.transform.rotation.z > 0)
             {
                 MoveClockwise();
                 Debug.Log("8");
@@ -109,22 +109,22 @@ public class AddForcePoint : MonoBehaviour
         GameObject goParent = transform.parent.gameObject;
         if (goParent.transform.rotation.z > 0)
         {
-            if (RightJoystickDirection.Direction.x > 0)
+            if (rightJoystick.Direction.x > 0)
             {
                 MoveClockwise();
             }
-            else if (RightJoystickDirection.Direction.x < 0)
+            else if (rightJoystick.Direction.x < 0)
             {
                 MoveAntiClockwise();
             }
         }
         else if (goParent.transform.rotation.z < 0)
         {
-            if (RightJoystickDirection.Direction.x > 0)
+            if (rightJoystick.Direction.x > 0)
             {
                 MoveAntiClockwise();
             }
-            else if (RightJoystickDirection.Direction.x < 0)
+            else if (rightJoystick.Direction.x < 0)
             {
                 MoveClockwise();
             }
@@ -136,11 +136,11 @@ public class AddForcePoint : MonoBehaviour
     /// </summary>
     public void AdjustDirectionThird()
     {
-        if (RightJoystickDirection.Direction.x > 0)
+        if (rightJoystick.Direction.x > 0)
         {
             MoveAntiClockwise();
         }
-        else if (RightJoystickDirection.Direction.x < 0)
+        else if (rightJoystick.Direction.x < 0)
         {
             MoveClockwise();
         }
