@@ -14,7 +14,7 @@ public class DiaglogueAnimation : MonoBehaviour
 {
     private TMP_Text m_TextComponent;
     private float alpha;
-    int a = 0;
+    int orderIndex = 0;
     // Start is called before the first frame update
     void Start()
     {
@@ -32,8 +32,7 @@ public class DiaglogueAnimation : MonoBehaviour
         Color32[] newVertexColors;
 
         
-        var c0 = m_TextComponent.color;
-        Color32 c = c0;
+        Color32 c = m_TextComponent.color;
 
         var numbers = SpawnUnduplicatedNumbers(textInfo.characterCount);
 
@@ -47,17 +46,17 @@ public class DiaglogueAnimation : MonoBehaviour
             if(numbers.Length != textInfo.characterCount)
             {
                 numbers = SpawnUnduplicatedNumbers(textInfo.characterCount);
-                currentCharacter = a = 0;
+                currentCharacter = orderIndex = 0;
             }
 
-            // a steps through the shuffled order and wraps back to 0 after the last index.
-            if (a < numbers.Length-1)
+            // orderIndex steps through the shuffled order and wraps back to 0 after the last index.
+            if (orderIndex < numbers.Length-1)
             {
-                a = a + 1;
+                orderIndex = orderIndex + 1;
             }
             else
             {
-                a = 0;
+                orderIndex = 0;
             } 
 
             // Empty text is polled again instead of indexing characterInfo.
@@ -71,7 +70,6 @@ public class DiaglogueAnimation : MonoBehaviour
             newVertexColors = textInfo.meshInfo[meshIndex].colors32;
 
             int vertexIndex = textInfo.characterInfo[currentCharacter].vertexIndex;
-            TMP_CharacterInfo charInfo = textInfo.characterInfo[currentCharacter];
             if (textInfo.characterInfo[currentCharacter].isVisible)
             {
                 // Alpha stays between 100 and 200 as alpha advances by 0.02 per visible character.
@@ -89,32 +87,32 @@ public class DiaglogueAnimation : MonoBehaviour
             }
 
             //Random select num in method
-            currentCharacter = numbers[a];
+            currentCharacter = numbers[orderIndex];
 
             yield return new WaitForSeconds(0.04f);
         }
     }
 
     /// <summary>
-    /// Returns 0..numbers-1 in random order by retrying repeats; an input of 0 gives an empty
+    /// Returns 0..count-1 in random order by retrying repeats; an input of 0 gives an empty
     /// array.
     /// </summary>
-    int[] SpawnUnduplicatedNumbers(int numbers)
+    int[] SpawnUnduplicatedNumbers(int count)
     {
-        List<int> a = new List<int> { };
-        for (int i = 0; i < numbers; i++)
+        List<int> order = new List<int> { };
+        for (int i = 0; i < count; i++)
         {
-            int val = Random.Range(0, numbers);
+            int val = Random.Range(0, count);
 
-            if (a.Contains(val))
+            if (order.Contains(val))
             {
                 i--;
                 continue;
             }
 
-            a.Add(val);
+            order.Add(val);
         }
 
-        return a.ToArray();
+        return order.ToArray();
     }
 }
